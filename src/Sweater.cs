@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[CreateAssetMenu(fileName = "NewSweater", menuName = "LD40/Sweater", order = 1)]
+public class Sweater : ScriptableObject
+{
+    public Sprite shape;
+    public Sprite[] patterns;
+}
