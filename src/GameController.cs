@@ -337,7 +337,6 @@ public class GameController : MonoBehaviour
                 } else if (activeFriends.Count == 0) {
                     currentState = GameState.GameOver;
                 } else {
-                    currentYear++;
                     currentState = GameState.StartOfYear;
                 }
                 break;
@@ -820,10 +819,10 @@ public class GameController : MonoBehaviour
         // Leaving guests are hidden, and any gift they still hold is destroyed.
         foreach (GameObject go in visitFriends)
         {
-            go.SetActive(false);
             Person p = go.GetComponent<Person>();
             GameObject giftObject = p.DetachGift();
             Destroy(giftObject);
+            go.SetActive(false);
         }
 
         visitFriends.Clear();

@@ -316,6 +316,6 @@ public class Person : MonoBehaviour
 
     public enum GiftingBehaviour
     {
-        Random, SingleColor, UserPreferredColor, Shitty
+        Random, SingleColor, UserPreferredColor, Shitty, HappyPassing
     };
 }
