@@ -25,7 +25,9 @@ public class Scene
     public Scene()
     {
         Engine.Reset();
-        Make("Main Camera", null, 0, 0, -10).AddComponent<Camera>().gameObject.tag = "MainCamera";
+        GameObject camera = Make("Main Camera", null, 0, 0, -10);
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
         title = Make("Happy", null, 0, 4).AddComponent<TextMesh>();
         itinerary = Make("Itinerary", null, -6, 3).AddComponent<TextMesh>();
         evaluationTitle = Make("EvaluationTitle", null, 0, 3).AddComponent<TextMesh>();
