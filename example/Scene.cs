@@ -230,13 +230,19 @@ public class Scene
         return Screen();
     }
 
-    // The texts as they show, without their rich-text tags; the guests on the rack; the pile.
+    // A text as it shows, without its rich-text tags.
+    public static string Plain(string text)
+    {
+        return Regex.Replace(text, "<[^>]*>", "");
+    }
+
+    // The texts as they show; the guests on the rack; the pile.
     public string Screen()
     {
         var screen = new StringBuilder();
         foreach (TextMesh text in new[] { title, itinerary, tooltip, evaluationTitle, evaluationDetail, quote })
         {
-            screen.AppendLine(text.name + ": " + Regex.Replace(text.text ?? "", "<[^>]*>", "").Replace("\n", " / "));
+            screen.AppendLine(text.name + ": " + Plain(text.text ?? "").Replace("\n", " / "));
         }
         foreach (Transform place in rack.transform)
         {

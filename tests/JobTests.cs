@@ -23,7 +23,7 @@ public class JobTests
         Assert.Equal(4, scene.pile.GetComponentsInChildren<Gift>().Length);
 
         scene.Do("space");
-        string itinerary = Plain(scene.itinerary.text);
+        string itinerary = Scene.Plain(scene.itinerary.text);
         Assert.StartsWith("You have 2 'friends.'", itinerary);
         Assert.Contains("10:30 " + string.Join(", ", All<Person>().Select(p => p.name)) + "\n", itinerary);
         Assert.EndsWith("Gifts from last year:\n# # # # ", itinerary);
@@ -92,7 +92,7 @@ public class JobTests
         scene.Do("enter StartOfYear");
         scene.Do("enter Itinerary");
         Assert.StartsWith("You have 2 'friends.'", scene.itinerary.text);
-        Assert.DoesNotContain(guests[0].name, Plain(scene.itinerary.text));
+        Assert.DoesNotContain(guests[0].name, Scene.Plain(scene.itinerary.text));
 
         scene.Do("enter GameOver");
         scene.Do("enter Start");
@@ -168,15 +168,15 @@ public class JobTests
         scene = Giving();
         Gift gift = PileGift(scene, 0);
         scene.Do("move " + At(gift.transform.position));
-        Assert.Equal("This is a \n" + gift.color.text + " gift", Plain(scene.tooltip.text));
+        Assert.Equal("This is a \n" + gift.color.text + " gift", Scene.Plain(scene.tooltip.text));
 
         Person guest = Guests(scene)[0];
         scene.Do("move " + At(guest.transform.position));
-        Assert.Equal(guest.name + " likes only\n" + guest.preferredColors[0].text + " things", Plain(scene.tooltip.text));
+        Assert.Equal(guest.name + " likes only\n" + guest.preferredColors[0].text + " things", Scene.Plain(scene.tooltip.text));
         guest.preferredColors[1] = scene.controller.shittyColor;
         scene.Do("move 3 -1");
         scene.Do("move " + At(guest.transform.position));
-        Assert.Equal(guest.name + " likes\n" + guest.preferredColors[0].text + " and brown", Plain(scene.tooltip.text));
+        Assert.Equal(guest.name + " likes\n" + guest.preferredColors[0].text + " and brown", Scene.Plain(scene.tooltip.text));
     }
 
     [Fact]

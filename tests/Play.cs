@@ -55,5 +55,4 @@ static class Play
 
     public static T[] All<T>() where T : class => UnityEngine.Object.FindObjectsOfType<T>();
 
-    public static string Plain(string text) => System.Text.RegularExpressions.Regex.Replace(text, "<[^>]*>", "");
 }

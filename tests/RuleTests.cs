@@ -163,7 +163,7 @@ public class RuleTests
         List<string>[] Groups()
         {
             scene.controller.SwitchToGameState(State.Itinerary);
-            string[] lines = Plain(scene.itinerary.text).Split('\n');
+            string[] lines = Scene.Plain(scene.itinerary.text).Split('\n');
             return lines.Skip(3).TakeWhile(l => l != "").Select((line, i) =>
             {
                 Assert.StartsWith(10 + (i + 1) / 2 + ((i + 1) % 2 == 0 ? ":00 " : ":30 "), line);

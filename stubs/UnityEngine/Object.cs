@@ -189,11 +189,12 @@ namespace UnityEngine
             return Tree().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
+        // An active object's parents are all active.
         public T GetComponentInParent<T>() where T : class
         {
-            for (Transform t = transform; t != null; t = t.parent)
+            for (Transform t = activeInHierarchy ? transform : null; t != null; t = t.parent)
             {
-                T component = t.gameObject.activeInHierarchy ? t.GetComponent<T>() : null;
+                T component = t.GetComponent<T>();
                 if (component != null)
                 {
                     return component;
