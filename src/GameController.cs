@@ -11,8 +11,8 @@ public class GameController : MonoBehaviour
 
     /// <summary>
     /// Space follows this order: Start, StartOfYear, Itinerary, NextGuests, ReceivingGifts,
-    /// GivingGifts, then back to ReceivingGifts until the itinerary is used up, then EndOfYear.
-    /// GuestsLeave and ShowingGifts are only entered through SwitchToGameState.
+    /// GivingGifts, GuestsLeave, then back to NextGuests until the itinerary is used up, then
+    /// EndOfYear. ShowingGifts is only entered through SwitchToGameState.
     /// </summary>
     public enum GameState
     {
@@ -320,11 +320,17 @@ public class GameController : MonoBehaviour
 
             case GameState.GivingGifts:
                 ExitGivingGifts();
+                currentState = GameState.GuestsLeave;
+                break;
+
+            case GameState.GuestsLeave:
+                ExitGuestsLeave();
                 // currentItineraryIndex is only advanced in PrepareNextGuests.
                 if (currentItineraryIndex == itinerary.Count) {
+                    EvaluateYear();
                     currentState = GameState.EndOfYear;
                 } else {
-                    currentState = GameState.ReceivingGifts;
+                    currentState = GameState.NextGuests;
                 }
                 break;
 

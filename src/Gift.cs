@@ -100,9 +100,13 @@ public class Gift : MonoBehaviour
         if (target != null)
         {
             Person person = target.gameObject.GetComponent<Person>();
-            // Receive does the parenting and animation, so the Idle trigger below is skipped.
+            // Receive does the parenting and animation when it takes the gift, so the Idle trigger
+            // below is skipped.
             person.Receive(this);
-            return;
+            if (person.currentGift == gameObject)
+            {
+                return;
+            }
         }
         
         gameObject.GetComponent<Animator>().SetTrigger("Idle");

@@ -83,9 +83,9 @@ public class Person : MonoBehaviour
                 }
                 else
                 {
-                    // Drops by 0.3 and caps at 0.5. Example: 0.9 becomes 0.5, so the delta is
-                    // -0.4. It is computed before happiness changes.
-                    deltaHappiness = Mathf.Min(0.5f, happiness - 0.3f) - happiness;
+                    // Drops by 0.3, caps at 0.5 and stops at 0. Example: 0.9 becomes 0.5, so the
+                    // delta is -0.4. It is computed before happiness changes.
+                    deltaHappiness = Mathf.Clamp01(Mathf.Min(0.5f, happiness - 0.3f)) - happiness;
                     happiness = Mathf.Min(0.5f, happiness - 0.3f);
                     gameObject.GetComponent<Animator>().SetTrigger("Sad");
                     _tooltip.text = "Oh... well...";

@@ -7,11 +7,14 @@ using Random = UnityEngine.Random;
 /// </summary>
 public class Utils
 {
+    // One generator for all calls, so calls within the same clock tick do not share a seed.
+    static readonly global::System.Random enumRandom = new global::System.Random();
+
     public static T RandomEnumValue<T>()
     {
         var values = Enum.GetValues(typeof(T));
         // Uses System.Random, so the result is not tied to UnityEngine.Random's seed.
-        return (T) values.GetValue(new global::System.Random().Next(values.Length));
+        return (T) values.GetValue(enumRandom.Next(values.Length));
     }
 
     public static T Random<T>(List<T> list)

@@ -41,7 +41,11 @@ public class JobTests
         Assert.All(scene.pile.GetComponentsInChildren<Gift>(), g => Assert.False(g.locked));
 
         scene.Do("space");
+        Assert.Contains("sound: feet", output.ToString());
+        scene.Do("space");
         Assert.Equal(State.EndOfYear, scene.controller.currentState);
+        Assert.Empty(Guests(scene));
+        Assert.Equal(GameController.EVALUATION_TITLES[3], scene.evaluationTitle.text);
         Assert.Equal("HAPPY\n" + (Year + 1), scene.title.text);
         Assert.StartsWith("<color=lime>ANOTHER</color> year?", scene.quote.text);
         Assert.Contains("sound: scram", output.ToString());
@@ -53,12 +57,26 @@ public class JobTests
         Scene scene = Giving();
         scene.Do("space");
         scene.Do("space");
+        scene.Do("space");
         Assert.Equal(State.StartOfYear, scene.controller.currentState);
         Assert.Equal(1, scene.controller.currentYear);
         Assert.Equal("HAPPY\n" + (Year + 1), scene.title.text);
 
+        // The next year's groups each come, give and leave by Space before the year ends.
+        var output = Capture();
+        scene.Do("space");
+        int groups = Scene.Plain(scene.itinerary.text).Split('\n').Count(line => line.StartsWith("1"));
+        Assert.True(groups > 1);
+        for (int i = 0; i <= groups * 4; i++)
+        {
+            scene.Do("space");
+        }
+        Assert.Equal(State.EndOfYear, scene.controller.currentState);
+        Assert.DoesNotContain("Exception", output.ToString());
+
         scene = Giving();
         scene.controller.currentYear = GameController.MAX_YEARS - 1;
+        scene.Do("space");
         scene.Do("space");
         Assert.Equal(GameController.MAX_YEARS, scene.controller.currentYear);
         scene.Do("space");
