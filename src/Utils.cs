@@ -8,7 +8,7 @@ using Random = UnityEngine.Random;
 public class Utils
 {
     // One generator for all calls, so calls within the same clock tick do not share a seed.
-    static readonly global::System.Random enumRandom = new global::System.Random();
+    static readonly System.Random enumRandom = new System.Random();
 
     public static T RandomEnumValue<T>()
     {
@@ -32,7 +32,7 @@ public class Utils
     /// </summary>
     public static T Spectrum<T>(T[] array, float t)
     {
-        t = global::UnityEngine.Mathf.Clamp01(t);
-        return array[(int) global::UnityEngine.Mathf.CeilToInt(t * (array.Length - 1))];
+        t = UnityEngine.Mathf.Clamp01(t);
+        return array[UnityEngine.Mathf.CeilToInt(t * (array.Length - 1))];
     }
 }
