@@ -10,12 +10,12 @@ public class Appearance : MonoBehaviour
     /// </summary>
     public override bool Equals(object other) {
         if (other is Appearance) {
-            Appearance dom = (Appearance) other;
+            Appearance otherAppearance = (Appearance) other;
             for (int i = 0; i < properties.Length; i++) {
-                if (properties[i].sprite != dom.properties[i].sprite) {
+                if (properties[i].sprite != otherAppearance.properties[i].sprite) {
 					return false;
                 }
-                if (properties[i].color != dom.properties[i].color) {
+                if (properties[i].color != otherAppearance.properties[i].color) {
 					return false;
                 }
             }

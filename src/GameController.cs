@@ -493,20 +493,20 @@ public class GameController : MonoBehaviour
                 d = 2;
             }
 
-            List<GameObject> guestPair = new List<GameObject>(d);
+            List<GameObject> guestGroup = new List<GameObject>(d);
             for (int j = 0; j < d; j++)
             {
-                guestPair.Add(activeFriends[currentFriendIndex + j]);
+                guestGroup.Add(activeFriends[currentFriendIndex + j]);
             }
             currentFriendIndex += d;
 
             if (Random.Range(0, 10) < 5)
             {
-                itinerary.Add(guestPair);
+                itinerary.Add(guestGroup);
             }
             else
             {
-                itinerary.Insert(0, guestPair);
+                itinerary.Insert(0, guestGroup);
             }
 
         }
